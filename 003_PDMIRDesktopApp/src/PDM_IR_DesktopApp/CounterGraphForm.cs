@@ -85,6 +85,14 @@ namespace PDM_IR_DesktopApp
             stickyWindow = new StickyWindow(this);
         }
 
+        /// <summary>
+        /// Text shown for the point under the cursor.
+        /// </summary>
+        private string MyPointValueHandler(ZedGraphControl control, GraphPane pane, CurveItem curve, int iPt)
+        {
+            return "Time: " + curve[iPt].X.ToString("0.0##") + " s\nCounts: " + curve[iPt].Y;
+        }
+
         private void MyContextMenuBuilder(ZedGraphControl control, ContextMenuStrip menuStrip, Point mousePt, ZedGraphControl.ContextMenuObjectState objState)
         {
             foreach (ToolStripMenuItem item in menuStrip.Items)

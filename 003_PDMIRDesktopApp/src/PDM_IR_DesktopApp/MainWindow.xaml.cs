@@ -578,7 +578,7 @@ namespace PDM_IR_DesktopApp
             checkUpdate = new SwUpdates.CheckUpdates("http://www.vendor.example/PELTARIA/media/changelogs/PDM-IR_changelog_3.2.txt");
             checkUpdate.delegator = checkUpdateDelegate;
 
-            if (checkUpdate.getCheckUpdatesFlag(ref checkUpdateVar) == SwUpdates.CheckUpdatesRESULT.OK)
+            if (checkUpdate.getCheckUpdatesFlag(ref checkUpdateVar) == SwUpdates.CheckUpdatesRESULT.NO_ERROR)
             {
                 checkupdateMenuItm.IsChecked = checkUpdateVar;
             }
