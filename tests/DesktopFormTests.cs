@@ -1,8 +1,10 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.Linq;
 using System.Windows.Forms;
 using PDM_IR_DesktopApp;
+using UI_material;
 using Xunit;
 using ZedGraph;
 
@@ -99,6 +101,27 @@ namespace PDMIR.Tests
             form.Shown += (sender, e) => find<Button>(form, button).PerformClick();
             Assert.Equal(result, form.ShowDialog());
             Assert.Equal(returnValue, form.ReturnValue);
+        }
+
+        [Fact]
+        public void stickyWindowSnapsToScreenEdgeAndOtherWindows()
+        {
+            Form first = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(300, 300), Size = new Size(200, 150) };
+            Form second = new Form { StartPosition = FormStartPosition.Manual, Location = new Point(700, 600), Size = new Size(200, 150) };
+            first.Show();
+            second.Show();
+            new StickyWindow(first);
+            new StickyWindow(second);
+            Rectangle screen = Screen.FromControl(first).WorkingArea;
+
+            first.Location = new Point(screen.Left + 10, 300);
+            Assert.Equal(new Point(screen.Left, 300), first.Location);
+            second.Location = new Point(first.Right + 8, 320);
+            Assert.Equal(new Point(first.Right, 320), second.Location);
+            second.Location = new Point(first.Right + 40, 320);
+            Assert.Equal(first.Right + 40, second.Left);
+            first.Close();
+            second.Close();
         }
 
         [Fact]
