@@ -96,22 +96,22 @@ namespace PDMIR.Tests
         public void counterKeepsARingOfValues()
         {
             module.setFrequency(SN, 1000000);
-            module.setCounterIntegrationTime(SN, 50);
+            module.setCounterIntegrationTime(SN, 100);
             Assert.Equal(RESULT.RESULT_OK, module.setCounterInternalTriggerEnable(SN, COUNTERSTATUS.COUNTERSTATUS_Continuous));
-            Thread.Sleep(120);
+            Thread.Sleep(250);
             Byte first = 0;
             UInt32 value = 0;
             Assert.Equal(RESULT.RESULT_OK, module.getCounterInternalTriggerLastValue(SN, ref first, ref value));
-            Assert.Equal(50000u, value);
+            Assert.Equal(100000u, value);
 
             module.setFrequency(SN, 2000000);
-            Thread.Sleep(120);
+            Thread.Sleep(250);
             Byte last = 0;
             module.getCounterInternalTriggerLastValue(SN, ref last, ref value);
-            Assert.Equal(100000u, value);
+            Assert.Equal(200000u, value);
             Assert.NotEqual(first, last);
             Assert.Equal(RESULT.RESULT_OK, module.getCounterInternalTriggerValueAtIndex(SN, ref first, ref value));
-            Assert.Equal(50000u, value);
+            Assert.Equal(100000u, value);
 
             Byte outside = 20;
             Assert.Equal(RESULT.RESULT_DATA_ERROR, module.getCounterInternalTriggerValueAtIndex(SN, ref outside, ref value));
