@@ -75,6 +75,8 @@ namespace PDMIR.Tests
 
             form.InitControl(new List<ConfigurationItem> { new ConfigurationItem(4, "first", first) });
             Assert.Equal(1, find<ListBox>(form, "configurationListBox").Items.Count);
+            form.InitControl(new List<ConfigurationItem>());
+            Assert.All(boxes, box => Assert.Equal(-1, box.SelectedIndex));
             form.Close();
         }
 

@@ -115,6 +115,13 @@ namespace PDMIR.Tests
 
             Byte outside = 20;
             Assert.Equal(RESULT.RESULT_DATA_ERROR, module.getCounterInternalTriggerValueAtIndex(SN, ref outside, ref value));
+
+            // a poll after more than 20 integration times still finds a new slot
+            module.setCounterIntegrationTime(SN, 30);
+            module.getCounterInternalTriggerLastValue(SN, ref first, ref value);
+            Thread.Sleep(750);
+            module.getCounterInternalTriggerLastValue(SN, ref last, ref value);
+            Assert.NotEqual(first, last);
             module.setCounterInternalTriggerEnable(SN, COUNTERSTATUS.COUNTERSTATUS_OFF);
         }
 

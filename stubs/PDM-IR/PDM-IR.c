@@ -314,9 +314,12 @@ static void fill(MODULE *m, int counter)
         k->last = t;
         return;
     }
-    if (t - k->last > RING * period)
+    long elapsed = (long)((t - k->last) / period);
+    if (elapsed > RING)
     {
-        k->last = t - RING * period;
+        /* slots older than the ring holds are skipped, but the index still moves past them */
+        k->index = (uint8_t)((k->index + elapsed - RING) % RING);
+        k->last += (elapsed - RING) * period;
     }
     while (t - k->last >= period)
     {

@@ -20,7 +20,7 @@ namespace PDM_IR_DesktopApp
         }
 
         /// <summary>
-        /// Lists configurations in place of those listed before and shows the first.
+        /// Lists configurations in place of those listed before and shows the first, or none.
         /// </summary>
         public void InitControl(List<ConfigurationItem> configurations)
         {
@@ -32,6 +32,15 @@ namespace PDM_IR_DesktopApp
             if (configurationListBox.Items.Count > 0)
             {
                 configurationListBox.SelectedIndex = 0;
+            }
+            else
+            {
+                // nothing left to show
+                foreach (ComboBox box in new[] { triggerEdgeComboBox, OutComboBox, triggerInFunctionComboBox, AuxInFunctionComboBox,
+                    logicFunctionComboBox, triggerSelComboBox, gateShapeComboBox, temperatureComboBox, holdOffTypeComboBox })
+                {
+                    box.SelectedIndex = -1;
+                }
             }
         }
 

@@ -3107,16 +3107,17 @@ namespace PDM_IR_DesktopApp
                     // integration time in ms / count × 1e6. For example, 1000 ms and 1 000 000
                     // triggers give 1000 ns. With Ton = 990 ns the limit is 990 + max(3, 49.5) =
                     // 1039.5 ns, so the high duty cycle icon shows. A count of 0 gives an infinite
-                    // period and hides the icon.
+                    // period and hides the icon, as does a label that is not a number, such as "---".
                     if ((config.CounterInternalTriggerStatus != COUNTERSTATUS.COUNTERSTATUS_OFF) && (config.GateMode == GATEMODE.GATEMODE_INTERNAL))
                     {
                         // get counted value
-                        double internalTriggers = Convert.ToDouble(internalTriggerCounts.Content.ToString().Replace(" ", ""));
+                        double internalTriggers;
+                        bool counted = double.TryParse(internalTriggerCounts.Content.ToString().Replace(" ", ""), out internalTriggers);
                         // cheks if: 
                         // (CounterIntegrationTime / Counted events) * 1e6 =Trigger Gate Period
 
                         // Trigger Gate Period = Ton + 3ns or 5% (it's greater)
-                        if (((Convert.ToDouble(config.CounterIntegrationTime) / internalTriggers) * 1e6) > ((double)config.Ton + Math.Max(3,((double)config.Ton*0.05))))
+                        if (!counted || ((Convert.ToDouble(config.CounterIntegrationTime) / internalTriggers) * 1e6) > ((double)config.Ton + Math.Max(3,((double)config.Ton*0.05))))
                         {
                             warningTonImg.Visibility = Visibility.Hidden;
                         }
@@ -3128,11 +3129,12 @@ namespace PDM_IR_DesktopApp
                     else if ((config.CounterTriggerInStatus != COUNTERSTATUS.COUNTERSTATUS_OFF) && (config.GateMode == GATEMODE.GATEMODE_EXTERNAL))
                     {
                         // get counted value
-                        double triggerIns = Convert.ToDouble(triggerInCounts.Content.ToString().Replace(" ", ""));
+                        double triggerIns;
+                        bool counted = double.TryParse(triggerInCounts.Content.ToString().Replace(" ", ""), out triggerIns);
                         // cheks if: 
                         // (CounterIntegrationTime / Counted events) * 1e6 = Trigger Gate Period
                         // Trigger Gate Period = Ton + 3ns or 5% (it's greater)
-                        if (((Convert.ToDouble(config.CounterIntegrationTime) / triggerIns) * 1e6) > ((double)config.Ton + Math.Max(3, ((double)config.Ton * 0.05))))
+                        if (!counted || ((Convert.ToDouble(config.CounterIntegrationTime) / triggerIns) * 1e6) > ((double)config.Ton + Math.Max(3, ((double)config.Ton * 0.05))))
                         {
                             warningTonImg.Visibility = Visibility.Hidden;
                         }

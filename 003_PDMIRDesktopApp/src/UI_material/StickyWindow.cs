@@ -27,11 +27,30 @@ namespace UI_material
         }
 
         public StickyWindow(System.Windows.Window window)
-            : this(window, () => new Rectangle((int)window.Left, (int)window.Top, (int)window.ActualWidth, (int)window.ActualHeight),
-                   location => { window.Left = location.X; window.Top = location.Y; })
+            : this(window, () =>
+                   {
+                       System.Windows.Media.Matrix scale = toDevice(window);
+                       return new Rectangle((int)(window.Left * scale.M11), (int)(window.Top * scale.M22),
+                                            (int)(window.ActualWidth * scale.M11), (int)(window.ActualHeight * scale.M22));
+                   },
+                   location =>
+                   {
+                       System.Windows.Media.Matrix scale = toDevice(window);
+                       window.Left = location.X / scale.M11;
+                       window.Top = location.Y / scale.M22;
+                   })
         {
             window.LocationChanged += (sender, e) => snap();
             window.Closed += (sender, e) => windows.RemoveAll(w => w.owner == window);
+        }
+
+        /// <summary>
+        /// The scale from the window's device-independent units to pixels; none before it is shown.
+        /// </summary>
+        private static System.Windows.Media.Matrix toDevice(System.Windows.Window window)
+        {
+            System.Windows.PresentationSource source = System.Windows.PresentationSource.FromVisual(window);
+            return source == null ? System.Windows.Media.Matrix.Identity : source.CompositionTarget.TransformToDevice;
         }
 
         private StickyWindow(object owner, Func<Rectangle> getBounds, Action<Point> setLocation)
