@@ -73,6 +73,14 @@ namespace PDMIR.Tests
         }
 
         [Fact]
+        public void malformedChangelogSoftwareVersionIsNotCompared()
+        {
+            server.Files["changelog.txt"] = server.Files["changelog.txt"].Replace("Version = 3.1.0", "Version = 3.x.0");
+            startChecker();
+            Assert.Equal(new[] { "NewUserManual" }, waitNotifications(1));
+        }
+
+        [Fact]
         public void flagAndVersionsPersistAndFlagOffFetchesNothing()
         {
             CheckUpdates checker = startChecker();
@@ -96,6 +104,9 @@ namespace PDMIR.Tests
             Assert.Empty(waitNotifications(1));
             Assert.Equal(CheckUpdatesRESULT.ERROR, reread.openChangelogSoftware());
             Assert.Equal(CheckUpdatesRESULT.ERROR, reread.downloadUserManual(iniFile + ".pdf"));
+
+            File.WriteAllText(iniFile, "[versions]\nUserManual = 1.0.0\nSoftware = 1.0.0\n");
+            Assert.Equal(CheckUpdatesRESULT.ERROR, startChecker().getCheckUpdatesFlag(ref flag));
         }
 
         [Fact]

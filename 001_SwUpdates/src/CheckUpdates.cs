@@ -62,10 +62,9 @@ namespace SwUpdates
                 return CheckUpdatesRESULT.ERROR;
             }
 
-            string val = this.data["flags"]["check_updates"].Replace("\"", "");
-
             try
             {
+                string val = this.data["flags"]["check_updates"].Replace("\"", "");
                 value = bool.Parse(val);
                 return CheckUpdatesRESULT.NO_ERROR;
             }
@@ -104,10 +103,10 @@ namespace SwUpdates
 
             string verstionString = this.data["versions"]["UserManual"];
 
-            version.FromString(verstionString);
+            bool parsed = version.FromString(verstionString);
 
 
-            if (version.isValid())
+            if (parsed && version.isValid())
             {
                 return CheckUpdatesRESULT.NO_ERROR;
             }
@@ -148,10 +147,10 @@ namespace SwUpdates
 
             string verstionString = this.data["versions"]["Software"];
 
-            version.FromString(verstionString);
+            bool parsed = version.FromString(verstionString);
 
 
-            if (version.isValid())
+            if (parsed && version.isValid())
             {
                 return CheckUpdatesRESULT.NO_ERROR;
             }
@@ -262,6 +261,7 @@ namespace SwUpdates
             Version changelogVersion = new Version();
             Version currentVersion = new Version();
             Version skippedUpdateVersion = new Version();
+            ((WebClient)sender).Dispose();
             try
             {
                 var bytes = e.Result;
@@ -317,10 +317,10 @@ namespace SwUpdates
             {
                 string verstionString = this.dataChangelog["UserManual"]["Version"];
 
-                version.FromString(verstionString);
+                bool parsed = version.FromString(verstionString);
 
 
-                if (version.isValid())
+                if (parsed && version.isValid())
                 {
                     return CheckUpdatesRESULT.NO_ERROR;
                 }
@@ -338,10 +338,10 @@ namespace SwUpdates
             {
                 string verstionString = this.dataChangelog["Software"]["Version"];
 
-                version.FromString(verstionString);
+                bool parsed = version.FromString(verstionString);
 
 
-                if (version.isValid())
+                if (parsed && version.isValid())
                 {
                     return CheckUpdatesRESULT.NO_ERROR;
                 }
@@ -401,6 +401,7 @@ namespace SwUpdates
                 var webClient = new WebClient();
                 webClient.DownloadDataCompleted += (sender, args) =>
                 {
+                    ((WebClient)sender).Dispose();
                     DownloadUserManualCompleted(pathToSave, sender, args);
                 };
                 webClient.DownloadDataAsync(new Uri(url));
