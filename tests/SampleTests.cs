@@ -69,6 +69,7 @@ namespace PDMIR.Tests
             output = runSample("7\n5000\n1\n\n", "1234,42");
             Assert.DoesNotContain("Opened serial number", output);
             Assert.Contains("Error Communicationg with the module!", output);
+            Assert.DoesNotContain("Read Ttl Out", output);
         }
     }
 }

@@ -43,10 +43,10 @@ namespace PDM_IR_cs_sample
             // whether it is valid.
             config.TtlOut = (OUTMODE)UInt16.Parse(Console.ReadLine());
             manageDLLresult(module.setTTLOut(SN, config.TtlOut));
-            // The result of this read is not checked, so on failure the printed mode may be the
-            // value just typed.
-            module.getTTLOut(SN, ref config.TtlOut);
-            Console.WriteLine("Read Ttl Out = " + config.TtlOut);
+            // The mode is printed only when the read succeeds, so a value just typed is never shown
+            // as read back; a failed read prints its error instead.
+            if (manageDLLresult(module.getTTLOut(SN, ref config.TtlOut)))
+                Console.WriteLine("Read Ttl Out = " + config.TtlOut);
 
             Console.ReadLine();
         }
