@@ -194,8 +194,8 @@ namespace PDM_IR_DesktopApp
                     // second. For example, 2.0 + 0.2 + 0.6 = 2.8 gives 3.
                     zg1.GraphPane.XAxis.Scale.Max = Convert.ToInt32(elapsedTime + (float)integrationTime / 1000 + 0.6);
                     // integrationTime / 20 is integer division and spans the last 50 steps in
-                    // seconds. For example, 200 ms gives a 10 s window, clamped at 0.
-                    zg1.GraphPane.XAxis.Scale.Min = Convert.ToInt32(Math.Max(0, zg1.GraphPane.XAxis.Scale.Max - integrationTime / 20));
+                    // seconds, at least 1 s. For example, 200 ms gives a 10 s window, clamped at 0.
+                    zg1.GraphPane.XAxis.Scale.Min = Convert.ToInt32(Math.Max(0, zg1.GraphPane.XAxis.Scale.Max - Math.Max(1, integrationTime / 20)));
 
                     zg1.AxisChange();
                 }

@@ -31,6 +31,7 @@ namespace PDM_IR_DesktopApp
         /// </summary>
         private bool enableSendValues;
         private System.Windows.Threading.DispatcherTimer timerIntegrationTime;
+        private System.Windows.Threading.DispatcherTimer timerStatus;
         /// <summary>
         /// Limits the module error dialog to one per error episode.
         /// </summary>
@@ -447,7 +448,7 @@ namespace PDM_IR_DesktopApp
             // With the counter at 0 after a success, the 1st and 2nd consecutive communication
             // errors are only counted and the 3rd reconnects. Errors up to the 20th are only
             // counted, the 21st shows the dialog and the overlay, and each one after that
-            // reconnects without a dialog.
+            // reconnects without a dialog and shows the overlay.
             int maxRetryRESULTCOmmunication = 20;
             string messageError = "";
             string titleError = "";
@@ -539,6 +540,7 @@ namespace PDM_IR_DesktopApp
                 }
                 else if (res == RESULT.RESULT_ERROR_COMMUNICATION)
                 {
+                    DisableRct.Visibility = Visibility.Visible;
                     module.closeCommunication(SN);
                     module.searchDevices();
                     module.openCommunication(SN);
@@ -549,8 +551,8 @@ namespace PDM_IR_DesktopApp
                 if (res != RESULT.RESULT_OK)
                 {
                     // A forced failure puts the counter past the dialog threshold. Later unforced
-                    // communication errors then reconnect without a dialog, and the next success
-                    // takes the reconnect and reload path in the OK branch.
+                    // communication errors then reconnect without a dialog and show the overlay,
+                    // and the next success takes the reconnect and reload path in the OK branch.
                     RESULT_ERROR_COMMUNICATIONdisplayed = maxRetryRESULTCOmmunication + 1;
                     MessageBox.Show(messageError, titleError, MessageBoxButton.OK, MessageBoxImage.Hand);
                     if (res == RESULT.RESULT_ERROR_COMMUNICATION)
@@ -1276,7 +1278,7 @@ namespace PDM_IR_DesktopApp
                     catch (Exception)
                     {
                         System.Windows.MessageBox.Show("Incorrect format value", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
-                        module.getDelayAuxIn(SN, ref config.DelayAuxIn);
+                        module.getDelayTTLOut(SN, ref config.DelayTtlOut);
                     }
                 }
                 updateDelayTTLOutTextBox(config.DelayTtlOut);
@@ -1352,7 +1354,7 @@ namespace PDM_IR_DesktopApp
                     catch (Exception)
                     {
                         System.Windows.MessageBox.Show("Incorrect format value", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
-                        module.getDelayAuxIn(SN, ref config.DelayAuxIn);
+                        module.getDelayNIMOut(SN, ref config.DelayNimOut);
                     }
                 }
                 updateDelayNIMOutTextBox(config.DelayNimOut);
@@ -2129,7 +2131,7 @@ namespace PDM_IR_DesktopApp
                     }
                     try
                     {
-                        config.DelayGate = (Byte)(Convert.ToSingle(tempTB.Text) * moltiplicator);
+                        config.DelayGate = (Byte)Math.Min(Convert.ToSingle(tempTB.Text) * moltiplicator, Byte.MaxValue);
 
                         if (enableSendValues)
                         {
@@ -2600,14 +2602,18 @@ namespace PDM_IR_DesktopApp
         }
 
         /// <summary>
-        /// Polls status on the UI thread every 2000 ms; nothing in this window stops the timer.
+        /// Polls status on the UI thread every 2000 ms; each call stops the timer of the call before.
         /// </summary>
         private void CheckStatusEvery2sec()
         {
-            var timer = new System.Windows.Threading.DispatcherTimer();
-            timer.Interval = TimeSpan.FromMilliseconds(2000);
-            timer.Start();
-            timer.Tick += (sender, args) =>
+            if (timerStatus != null)
+            {
+                timerStatus.Stop();
+            }
+            timerStatus = new System.Windows.Threading.DispatcherTimer();
+            timerStatus.Interval = TimeSpan.FromMilliseconds(2000);
+            timerStatus.Start();
+            timerStatus.Tick += (sender, args) =>
             {
                 getModuleStatus();
             };
@@ -2780,8 +2786,8 @@ namespace PDM_IR_DesktopApp
                             {
                                 // A failed read steps i back so the same slot is tried again. The
                                 // loop only leaves early once the DisableRct overlay is visible,
-                                // which manageResultDll does on the 21st consecutive communication
-                                // error.
+                                // which manageResultDll does on the 21st and each later
+                                // consecutive communication error.
                                 i--;
                             }
                             if (DisableRct.Visibility == Visibility.Visible)
@@ -2922,8 +2928,8 @@ namespace PDM_IR_DesktopApp
 
         /// <summary>
         /// Starts the dispatcher timer that polls the counters, updates the detection probability
-        /// and the Ton warning, and appends queued values to the CSV. Each call makes a new timer;
-        /// updateIntegrationTimeTextBox stops the previous one before calling here.
+        /// and the Ton warning, and appends queued values to the CSV. Each call stops the previous
+        /// timer and makes a new one.
         /// </summary>
         private void CheckCountersEveryIntegrationTime(UInt16 integrationTime)
         {
@@ -2940,6 +2946,10 @@ namespace PDM_IR_DesktopApp
                 integrationTime2 = 1000;
             }
 
+            if (timerIntegrationTime != null)
+            {
+                timerIntegrationTime.Stop();
+            }
             timerIntegrationTime = new System.Windows.Threading.DispatcherTimer();            
             timerIntegrationTime.Interval = TimeSpan.FromMilliseconds(integrationTime2);
             timerIntegrationTime.Start();
