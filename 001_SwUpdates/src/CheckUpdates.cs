@@ -103,10 +103,10 @@ namespace SwUpdates
 
             string verstionString = this.data["versions"]["UserManual"];
 
-            bool parsed = version.FromString(verstionString);
+            version.FromString(verstionString);
 
 
-            if (parsed && version.isValid())
+            if (version.isValid())
             {
                 return CheckUpdatesRESULT.NO_ERROR;
             }
@@ -147,10 +147,10 @@ namespace SwUpdates
 
             string verstionString = this.data["versions"]["Software"];
 
-            bool parsed = version.FromString(verstionString);
+            version.FromString(verstionString);
 
 
-            if (parsed && version.isValid())
+            if (version.isValid())
             {
                 return CheckUpdatesRESULT.NO_ERROR;
             }
@@ -317,10 +317,10 @@ namespace SwUpdates
             {
                 string verstionString = this.dataChangelog["UserManual"]["Version"];
 
-                bool parsed = version.FromString(verstionString);
+                version.FromString(verstionString);
 
 
-                if (parsed && version.isValid())
+                if (version.isValid())
                 {
                     return CheckUpdatesRESULT.NO_ERROR;
                 }
@@ -338,10 +338,10 @@ namespace SwUpdates
             {
                 string verstionString = this.dataChangelog["Software"]["Version"];
 
-                bool parsed = version.FromString(verstionString);
+                version.FromString(verstionString);
 
 
-                if (parsed && version.isValid())
+                if (version.isValid())
                 {
                     return CheckUpdatesRESULT.NO_ERROR;
                 }

@@ -47,6 +47,9 @@ namespace SwUpdates
 			}
 			catch
 			{
+				this.major = null;
+				this.minor = null;
+				this.revision = null;
 				return false;
 			}
 		}
