@@ -23,8 +23,7 @@ namespace PDM_IR_cs_sample
     }
 
     /// <summary>
-    /// Values are fixed by the device, not by declaration order; EDGE is 0 and the sample relies on
-    /// that when printing.
+    /// Values are fixed by the device, not by declaration order.
     /// </summary>
     public enum HOLDOFFTYPE
     {

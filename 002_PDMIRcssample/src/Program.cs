@@ -62,7 +62,7 @@ namespace PDM_IR_cs_sample
                 Console.WriteLine("module found: " + module.serialNumberList.Count);
                 Console.WriteLine("Module list:");
                 for (int x = 0; x < module.serialNumberList.Count; x++)
-                    Console.WriteLine((int)module.serialNumberList[x]);
+                    Console.WriteLine(module.serialNumberList[x]);
 
                 Console.WriteLine("select the SN to manage: ");
                 // The typed number is not checked against the list; openCommunication reports
@@ -88,8 +88,8 @@ namespace PDM_IR_cs_sample
 
             Console.WriteLine("Amplitude = " + config.Amplitude);
             Console.WriteLine("Hold Off = " + config.HoldOff);
-            // Zero maps to EDGE, matching HOLDOFFTYPE_EDGE = 0; every other value prints as LEVEL.
-            Console.WriteLine("Hold Off Level = " + ((int)config.holdOffLevel == 0 ? "EDGE" : "LEVEL"));
+            // Every value other than EDGE prints as LEVEL.
+            Console.WriteLine("Hold Off Level = " + (config.holdOffLevel == HOLDOFFTYPE.HOLDOFFTYPE_EDGE ? "EDGE" : "LEVEL"));
             Console.WriteLine("Temperature = " + config.Temperature);
             Console.WriteLine("gateMode = " + config.GateMode);
             Console.WriteLine("gateShape = " + config.GateShape);
@@ -103,24 +103,24 @@ namespace PDM_IR_cs_sample
         /// </summary>
         static bool manageDLLresult(RESULT res)
         {
-            switch ((int)res)
+            switch (res)
             {
-                case (int)RESULT.RESULT_DATA_ERROR:
+                case RESULT.RESULT_DATA_ERROR:
                     Console.WriteLine("Data Error!");
                     break;
-                case (int)RESULT.RESULT_DATA_OUT_LIMIT_HIGH:
+                case RESULT.RESULT_DATA_OUT_LIMIT_HIGH:
                     Console.WriteLine("Out of limit (higher)!");
                     break;
-                case (int)RESULT.RESULT_DATA_OUT_LIMIT_LOW:
+                case RESULT.RESULT_DATA_OUT_LIMIT_LOW:
                     Console.WriteLine("Out of limit (lower)!");
                     break;
-                case (int)RESULT.RESULT_ERROR_COMMUNICATION:
+                case RESULT.RESULT_ERROR_COMMUNICATION:
                     Console.WriteLine("Error Communicationg with the module!");
                     break;
-                case (int)RESULT.RESULT_DATA_NOTCOMPATIBLE:
+                case RESULT.RESULT_DATA_NOTCOMPATIBLE:
                     Console.WriteLine("value not compatible with current settings!");
                     break;
-                case (int)RESULT.RESULT_OK:
+                case RESULT.RESULT_OK:
                     return true;
             }
             return false;
