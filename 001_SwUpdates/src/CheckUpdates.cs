@@ -4,7 +4,6 @@ using IniParser;
 using IniParser.Model;
 using System.IO;
 using System.Diagnostics;
-using Version = SwUpdates.Version;
 
 namespace SwUpdates
 {
