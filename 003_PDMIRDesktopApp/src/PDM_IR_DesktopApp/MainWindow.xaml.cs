@@ -603,7 +603,7 @@ namespace PDM_IR_DesktopApp
             {
                 // converting
                 SN = (UInt16)sender;
-                var tempRes = module.openCommunication(SN);
+                module.openCommunication(SN);
                 // module configuration loading
                 errorShown = false;
                 // One attempt counter is shared by the three reads. Each loop also counts its
@@ -2247,7 +2247,7 @@ namespace PDM_IR_DesktopApp
 
                         // Entered in volts and stored in millivolts. Anything above 65535 mV is
                         // stored as 65000 mV.
-                        if (SItext.GetValueFromString(tempTB.Text, 1000, "V")> 0xFFFF)
+                        if (SItext.GetValueFromString(tempTB.Text, 1000, "V")> UInt16.MaxValue)
                         {
                             config.Amplitude = 65000;
                         }
@@ -2322,7 +2322,6 @@ namespace PDM_IR_DesktopApp
                     catch (Exception)
                     {
                         System.Windows.MessageBox.Show("Incorrect format value", "Error", MessageBoxButton.OK, MessageBoxImage.Hand);
-                        ItemHoldOffType tempValue = (ItemHoldOffType)holdOffComboBox.SelectedItem;
                         module.getHoldOff(SN, ref config.HoldOff, ref config.holdOffLevel);
                     }
                 }
@@ -2933,17 +2932,17 @@ namespace PDM_IR_DesktopApp
         /// </summary>
         private void CheckCountersEveryIntegrationTime(UInt16 integrationTime)
         {
-            UInt32 integrationTime2 = (UInt32)integrationTime;
+            UInt32 pollInterval = integrationTime;
             // The poll interval is half the integration time less 50 ms, capped at 1000 ms. For
             // example, 1000 ms gives 450 ms, 200 ms gives 50 ms and 4000 ms gives 1000 ms. Below
             // 100 ms the unsigned subtraction wraps to a very large value, which the cap turns
             // into 1000 ms.
-            integrationTime2 = integrationTime2 >> 1;
-            integrationTime2 = integrationTime2 - 50;
+            pollInterval = pollInterval >> 1;
+            pollInterval = pollInterval - 50;
 
-            if (integrationTime2 > 1000)
+            if (pollInterval > 1000)
             {
-                integrationTime2 = 1000;
+                pollInterval = 1000;
             }
 
             if (timerIntegrationTime != null)
@@ -2951,7 +2950,7 @@ namespace PDM_IR_DesktopApp
                 timerIntegrationTime.Stop();
             }
             timerIntegrationTime = new System.Windows.Threading.DispatcherTimer();            
-            timerIntegrationTime.Interval = TimeSpan.FromMilliseconds(integrationTime2);
+            timerIntegrationTime.Interval = TimeSpan.FromMilliseconds(pollInterval);
             timerIntegrationTime.Start();
 
             timerIntegrationTime.Tick += (sender, args) =>
@@ -3074,7 +3073,7 @@ namespace PDM_IR_DesktopApp
                         {
                             // E.g. 1 250 photons over 50 000 valid gates gives 2.50 %; above 5 %
                             // the pile-up warning icon is shown.
-                            double dp = ((double)photonOut / (double)validGates) * 100;
+                            double dp = (photonOut / validGates) * 100;
                             // Nonzero values under 0.01 % would print as 0.00, so a fixed text is
                             // shown and the warning stays hidden.
                             if (dp > 0 && dp < 0.01)
@@ -3084,8 +3083,7 @@ namespace PDM_IR_DesktopApp
                             }
                             else
                             {
-                                String formattedDP = "{0:0.00}";
-                                DetectionProbabilityValue.Content = String.Format(formattedDP, dp) + " %";
+                                DetectionProbabilityValue.Content = String.Format("{0:0.00}", dp) + " %";
                                 if (dp > 5)
                                 {
                                     warningProbImg.Visibility = Visibility.Visible;
@@ -3127,7 +3125,7 @@ namespace PDM_IR_DesktopApp
                         // (CounterIntegrationTime / Counted events) * 1e6 =Trigger Gate Period
 
                         // Trigger Gate Period = Ton + 3ns or 5% (it's greater)
-                        if (!counted || ((Convert.ToDouble(config.CounterIntegrationTime) / internalTriggers) * 1e6) > ((double)config.Ton + Math.Max(3,((double)config.Ton*0.05))))
+                        if (!counted || ((Convert.ToDouble(config.CounterIntegrationTime) / internalTriggers) * 1e6) > (config.Ton + Math.Max(3, config.Ton * 0.05)))
                         {
                             warningTonImg.Visibility = Visibility.Hidden;
                         }
@@ -3144,7 +3142,7 @@ namespace PDM_IR_DesktopApp
                         // cheks if: 
                         // (CounterIntegrationTime / Counted events) * 1e6 = Trigger Gate Period
                         // Trigger Gate Period = Ton + 3ns or 5% (it's greater)
-                        if (!counted || ((Convert.ToDouble(config.CounterIntegrationTime) / triggerIns) * 1e6) > ((double)config.Ton + Math.Max(3, ((double)config.Ton * 0.05))))
+                        if (!counted || ((Convert.ToDouble(config.CounterIntegrationTime) / triggerIns) * 1e6) > (config.Ton + Math.Max(3, config.Ton * 0.05)))
                         {
                             warningTonImg.Visibility = Visibility.Hidden;
                         }
@@ -3357,7 +3355,7 @@ namespace PDM_IR_DesktopApp
                         {
                             // Input in seconds is stored as milliseconds, e.g. "2 s" gives 2000.
                             // Anything above 65535 ms is stored as 65000 ms to fit the UInt16.
-                            if (SItext.GetValueFromString(tempTB.Text, 1000, "s") > 0xFFFF)
+                            if (SItext.GetValueFromString(tempTB.Text, 1000, "s") > UInt16.MaxValue)
                             {
                                 config.CounterIntegrationTime = 65000;
                             }
